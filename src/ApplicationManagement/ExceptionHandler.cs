@@ -52,8 +52,9 @@ namespace ApplicationManagement
         private void OnThreadException(object sender, ThreadExceptionEventArgs e)
         {
             DateTime now = DateTime.Now;
-            Directory.CreateDirectory(LogPath);
-            File.WriteAllText(Path.Combine(LogPath, string.Format("{0:yyyy-MM-dd_HH-mm-ss-fff}_{1}_{2:N}.log", now, e.Exception.GetType().Name, Guid.NewGuid())),
+            string folder = LogPath;
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, string.Format("{0:yyyy-MM-dd_HH-mm-ss-fff}_{1}_{2:N}.log", now, e.Exception.GetType().Name, Guid.NewGuid())),
                 string.Join(Environment.NewLine + Environment.NewLine, PrefixText, "Date: " + now, e.Exception.ToString(), SuffixText));
         }
 
@@ -62,11 +63,12 @@ namespace ApplicationManagement
         /// </summary>
         public void ClearAllLogs()
         {
-            if (!Directory.Exists(LogPath))
+            string folder = LogPath;
+            if (!Directory.Exists(folder))
                 return;
 
             foreach (string pattern in new string[] { "*.log", "*.dmp" })
-                foreach (string file in Directory.GetFiles(LogPath, pattern))
+                foreach (string file in Directory.GetFiles(folder, pattern))
                     File.Delete(file);
         }
         #endregion

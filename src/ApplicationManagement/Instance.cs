@@ -11,6 +11,9 @@ namespace ApplicationManagement
     {
         #region Variables
         private readonly string name;
+        /// <summary>
+        /// Holds the claim: the lock lasts as long as this stream stays open
+        /// </summary>
         private FileStream lockFile;
         #endregion
 
