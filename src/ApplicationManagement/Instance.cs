@@ -42,7 +42,15 @@ namespace ApplicationManagement
             try
             {
                 // FileShare.None refuses a second claim within this process, the lock one from another process
-                stream = new FileStream(Path.Combine(folder, name + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                try
+                {
+                    stream = new FileStream(Path.Combine(folder, name + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // Another user created the lock file and lets this one only read it: Windows locks it so, Mono refuses the lock
+                    stream = new FileStream(Path.Combine(folder, name + ".lock"), FileMode.Open, FileAccess.Read, FileShare.None);
+                }
                 stream.Lock(0, 1);
                 lockFile = stream;
                 return true;

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using Xunit;
 
@@ -32,6 +34,20 @@ namespace ApplicationManagement.Tests
             Assert.False(new Instance("ApplicationManagement.Tests").MakeSingleInstance(false, false));
             Assert.True(new Instance("ApplicationManagement.Tests.Other").MakeSingleInstance(false, false));
             GC.KeepAlive(first);
+
+            // A lock file this user may not write, as one that another user created; immutable, since root writes any other
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ApplicationManagement.Tests.OtherUser.lock");
+            File.WriteAllText(path, "");
+            Process.Start("chattr", "+i \"" + path + "\"").WaitForExit();
+            try
+            {
+                Assert.Null(Record.Exception(() => new Instance("ApplicationManagement.Tests.OtherUser").MakeSingleInstance(false, false)));
+            }
+            finally
+            {
+                Process.Start("chattr", "-i \"" + path + "\"").WaitForExit();
+                File.Delete(path);
+            }
         }
 
         [Fact]
