@@ -38,18 +38,19 @@ namespace ApplicationManagement
             string folder = Environment.GetFolderPath(global ? Environment.SpecialFolder.CommonApplicationData : Environment.SpecialFolder.LocalApplicationData);
             Directory.CreateDirectory(folder);
 
+            string path = Path.Combine(folder, name + ".lock");
             FileStream stream = null;
             try
             {
                 // FileShare.None refuses a second claim within this process, the lock one from another process
                 try
                 {
-                    stream = new FileStream(Path.Combine(folder, name + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                    stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
                 }
                 catch (UnauthorizedAccessException)
                 {
                     // Another user created the lock file and lets this one only read it: Windows locks it so, Mono refuses the lock
-                    stream = new FileStream(Path.Combine(folder, name + ".lock"), FileMode.Open, FileAccess.Read, FileShare.None);
+                    stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None);
                 }
                 stream.Lock(0, 1);
                 lockFile = stream;
