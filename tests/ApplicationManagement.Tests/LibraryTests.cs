@@ -38,7 +38,9 @@ namespace ApplicationManagement.Tests
             // A lock file this user may not write, as one that another user created; immutable, since root writes any other
             string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ApplicationManagement.Tests.OtherUser.lock");
             File.WriteAllText(path, "");
-            Process.Start("chattr", "+i \"" + path + "\"").WaitForExit();
+            Process immutable = Process.Start("chattr", "+i \"" + path + "\"");
+            immutable.WaitForExit();
+            Assert.Equal(0, immutable.ExitCode);
             try
             {
                 Assert.Null(Record.Exception(() => new Instance("ApplicationManagement.Tests.OtherUser").MakeSingleInstance(false, false)));
