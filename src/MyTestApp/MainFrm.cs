@@ -144,7 +144,7 @@ namespace MyTestApp
             "DivideByZeroException",
             "FormatException",
             "IndexOutOfRangeException",
-            "InvalidCastExpression",
+            "InvalidCastException",
             "InvalidOperationException",
             "MissingMemberException",
             "NotFiniteNumberException",
